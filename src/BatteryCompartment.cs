@@ -58,8 +58,8 @@ public class BatteryCompartment : MonoBehaviour, IInteractable
         if (onlyIn)
         {
             batteryAvailable--;
-            // Always hides the first entry; the list is never shortened on this path.
-            batteryPrefabs[0].SetActive(false);
+            // Hides the battery taken; the list is never shortened on this path.
+            batteryPrefabs[batteryAvailable].SetActive(false);
             _controller.batteryHeld++;
             if (batteryAvailable == 0)
             {

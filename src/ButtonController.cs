@@ -53,9 +53,9 @@ public class ButtonController : MonoBehaviour, IInteractable
     public void SetCorrect()
     {
         rend.material = greenMaterial;
-        transform.DOPunchScale(Vector3.one * 0.25f, 0.35f, 4, 0.6f);
-        // Killing tweens here also stops the punch started just above, so only the move remains.
+        // Earlier tweens are killed first, so the punch and the move both run.
         transform.DOKill();
+        transform.DOPunchScale(Vector3.one * 0.25f, 0.35f, 4, 0.6f);
         transform.DOMove(finalPos, duration).SetEase(Ease.InOutSine);
     }
 

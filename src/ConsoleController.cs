@@ -144,13 +144,12 @@ public class ConsoleController : MonoBehaviour
 
     private void CmdInfo(string[] args)
     {
-        // Negative batteryNeeded matches neither branch, so info prints nothing in that case.
         if (batteryNeeded > 0)
         {
             Print($"Sistema: La puerta no tiene energia, por favor,\ncoloca una bateria en su compartimento.");
         }
         
-        if (batteryNeeded == 0)
+        if (batteryNeeded <= 0)
         {
             Print($"Sistema: La puerta tiene energia, Usar : open");
         }

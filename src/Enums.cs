@@ -27,6 +27,15 @@ public enum AudioType
     SFX
 }
 
+public enum EventsType
+{
+    StartGame,
+    BackToMainMenu,
+    Pause,
+    EnableInputs,
+    ShowMouseCursor
+}
+
 public enum InputType
 {
     /// <summary>

@@ -29,6 +29,7 @@ public class PuzzleInteract : MonoBehaviour, IInteractable
     private void StartPuzzle()
     {
         isPuzzleActive = true;
+        playerSwitcher.isPuzzleActive = true;
         // Both players are hidden while the puzzle camera has priority; UpdateStates is expected
         // to restore them on exit.
         playerSwitcher.player1.SetActive(false);
