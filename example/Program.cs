@@ -173,7 +173,7 @@ public static class Scenes
 
     static void SampleScene()
     {
-        GameObject floor = Make("Floor", new Vector3(0, -0.5f, 0));
+        GameObject floor = Make("Floor", new Vector3(20, -0.5f, 0));
         MakeBox(floor, new Vector3(60, 1, 60), Ground);
 
         var mask = MakeInteractable("Mask", 0).AddComponent<MaskInteract>();

@@ -444,9 +444,9 @@ namespace UnityEngine
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         static bool Serialized(FieldInfo f) =>
-            !f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0 && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
+            !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
 
-        static bool IsSerializable(Type t) => (t.Attributes & TypeAttributes.Serializable) != 0;
+        static bool IsSerializable(Type t) => t.IsDefined(typeof(SerializableAttribute), false);
 
         static IEnumerable<FieldInfo> AllFields(Type type)
         {
