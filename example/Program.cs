@@ -72,10 +72,14 @@ public static class Program
         else Console.WriteLine($"no active {typeof(T).Name} named '{name}'");
     }
 
+    /// <summary>The object named so, inactive ones included.</summary>
+    public static GameObject FindAny(string name) =>
+        UnityEngine.Object.FindObjectsByType<Transform>(FindObjectsInactive.Include, FindObjectsSortMode.None)
+            .Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+
     public static string Show(string name)
     {
-        GameObject go = UnityEngine.Object.FindObjectsByType<Transform>(FindObjectsInactive.Include, FindObjectsSortMode.None)
-            .Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+        GameObject go = FindAny(name);
         if (!go) return $"no object named '{name}'";
         Transform t = go.transform;
         string text = $"{name}: active {go.activeInHierarchy}, position {t.position}, rotation {t.eulerAngles}, scale {t.localScale}";

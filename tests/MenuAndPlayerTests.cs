@@ -8,11 +8,7 @@ using Xunit;
 /// <summary>The main menu, pause, volume, the event bus, and the players: walking, mask, switching, scaling.</summary>
 public class MenuAndPlayerTests : SceneTest
 {
-    /// <summary>An object by name, inactive ones included.</summary>
-    static GameObject Any(string name) => UnityEngine.Object.FindObjectsByType<Transform>(FindObjectsInactive.Include, FindObjectsSortMode.None)
-        .Select(t => t.gameObject).First(g => g.name == name);
-
-    static bool Active(string name) => Any(name).activeInHierarchy;
+    static bool Active(string name) => Program.FindAny(name).activeInHierarchy;
 
     static void Unlock() => Do("hold d 0.4", "tap e");
 
