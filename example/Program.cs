@@ -191,8 +191,10 @@ public static class Scenes
 
         GameObject maskObject = Make("MaskEffect", new Vector3(0, 20, 3));
         var maskEffect = maskObject.AddComponent<MaskEffect>();
-        maskEffect.childLeft = Make("MaskLeft", new Vector3(-0.25f, 20, 3), maskObject.transform).transform;
-        maskEffect.childRight = Make("MaskRight", new Vector3(0.25f, 20, 3), maskObject.transform).transform;
+        maskEffect.childLeft = Make("MaskLeft", new Vector3(0.25f, 20, 3), maskObject.transform).transform;
+        maskEffect.childRight = Make("MaskRight", new Vector3(-0.25f, 20, 3), maskObject.transform).transform;
+        // Turned to face OverlayCamera, which puts MaskLeft (on the mask's +X side) on the camera's left.
+        maskObject.transform.rotation = Quaternion.Euler(0, 180, 0);
         maskEffect.overlayCam = Make("OverlayCamera", new Vector3(0, 20, 0)).transform;
 
         GameObject ui = Make("AbilityUI");

@@ -49,9 +49,10 @@ public class DashAbility : MonoBehaviour
         {
             _input.Dash -= OnDashPressed;
         }
-        // A coroutine stopped mid-dash would otherwise leave IsDashing stuck true; _canDash
-        // however stays false.
+        // A coroutine stopped mid-dash or mid-cooldown would otherwise leave IsDashing stuck true
+        // and the dash locked for good.
         _isDashing = false;
+        _canDash = true;
     }
 
     private void OnDashPressed()

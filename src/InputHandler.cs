@@ -103,6 +103,13 @@ public class InputHandler : MonoBehaviour
         _inputDict[inputType].Disable();
     }
 
+    private void OnDestroy()
+    {
+        // Released with the handler, so the actions stop calling into it once its scene is unloaded.
+        foreach (InputActionMap map in _inputDict.Values)
+            map.Disable();
+    }
+
     public void WhenGamePauses(params object[] objects)
     {
         // Clears held values, since a disabled map may not send cancel events.

@@ -7,13 +7,14 @@ public class LaserDetector : MonoBehaviour
 
     [SerializeField] private Color defaultColor = new Color(0f, 0.8f, 1f);
     [SerializeField] private Color hitColor = Color.red;
-    [SerializeField] private Color _selectedColor = Color.red;
+    [SerializeField] private Color _selectedColor = new Color(0f, 0.8f, 1f);
 
 
     // --- Lógica física (dispara al entrar el objeto al rayo) ---
     private void OnTriggerEnter(Collider other)
     {
         if (!other.CompareTag("Player")) return;
+        _selectedColor = hitColor;
         // Assumes a CheckpointManager exists; with none, this throws, unlike the camera's null
         // check.
         CheckpointManager.instance.RespawnPlayer(other.gameObject);

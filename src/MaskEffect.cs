@@ -66,14 +66,15 @@ public class MaskEffect : MonoBehaviour
             childRight.parent = null; 
         });
 
+        // The swap runs behind the popped-in mask, once its halves are detached.
         if (onSwitchMoment != null)
-            onSwitchMoment.Invoke();
+            seq.AppendCallback(() => onSwitchMoment.Invoke());
 
         // --- 3. SEPARACIÓN ---
         Vector3 camRight = overlayCam.right;
-        // Targets come from positions when the call starts, before the pop-in tween runs.
-        Vector3 targetLeft = childLeft.position - (camRight * separationDistance);
-        Vector3 targetRight = childRight.position + (camRight * separationDistance);
+        // Targets come from where the halves stand once the mask has popped in to full scale.
+        Vector3 targetLeft = transform.position + transform.rotation * _startLocalPosLeft - (camRight * separationDistance);
+        Vector3 targetRight = transform.position + transform.rotation * _startLocalPosRight + (camRight * separationDistance);
 
         seq.Append(childLeft.DOMove(targetLeft, duration).SetEase(Ease.OutQuad));
         seq.Join(childRight.DOMove(targetRight, duration).SetEase(Ease.OutQuad));

@@ -42,6 +42,9 @@ public class OpenConsole : MonoBehaviour, IInteractable
             _consoleOpen = false;
             foreach (var inputH in _inputHandler)
                 inputH.EnableInputs(InputType.PlayerInput);
+            // The field is released on close, so typing no longer reaches the terminal.
+            _inputField.DeactivateInputField();
+            return;
         }
 
         // Focus is reclaimed every frame so clicks elsewhere do not leave the field unfocused

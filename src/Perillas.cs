@@ -200,13 +200,14 @@ public class Perillas : MonoBehaviour, IInteractable
         }
         else
         {
-            // For a wrapping zone the keys are added out of time order; SetKeys receives them
-            // exactly as listed.
-            colorKeys.Add(new GradientColorKey(Color.green, 0f));
+            // A wrapping zone is green at both ends of the ring, from 0 to max and from min to 1,
+            // and red midway between max and min.
+            colorKeys[0] = new GradientColorKey(Color.green, 0f);
             colorKeys.Add(new GradientColorKey(Color.green, max));
+            colorKeys.Add(new GradientColorKey(Color.red, (max + min) / 2f));
             colorKeys.Add(new GradientColorKey(Color.green, min));
         }
-        colorKeys.Add(new GradientColorKey(Color.red, 1f));
+        colorKeys.Add(new GradientColorKey(colorKeys[0].color, 1f));
         gradient.SetKeys(colorKeys.ToArray(), new GradientAlphaKey[] { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) });
         lineRenderer.colorGradient = gradient;
     }

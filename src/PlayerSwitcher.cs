@@ -79,8 +79,8 @@ public class PlayerSwitcher : MonoBehaviour
 
         if (maskEffect != null)
         {
-            // The swap and the flag reset run only when the mask finishes; if the callback never
-            // fires, switching stays blocked.
+            // The swap and the flag reset run behind the mask once it has popped in; if the
+            // callback never fires, switching stays blocked.
             maskEffect.PerformSplit(() =>
             {
                 SwitchLogic();

@@ -81,6 +81,8 @@ public class ScaleAbility : MonoBehaviour
     {
         if (_input != null)
             _input.Scale -= OnScalePressed;
+        // A cooldown stopped with the object would otherwise leave scaling locked for good.
+        _canScale = true;
     }
 
     private void OnScalePressed()

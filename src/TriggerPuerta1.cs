@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Slides the object to a world height while abrir is true, and back to its starting position when
-/// false.
+/// Raises the object by alturaAbierta while abrir is true, and brings it back to its starting position
+/// when false.
 /// </summary>
 public class TriggerPuerta1 : MonoBehaviour
 {
@@ -18,9 +18,8 @@ public class TriggerPuerta1 : MonoBehaviour
     {
         // Guardamos dónde está la puerta ahora mismo
         posicionInicial = transform.position;
-        // alturaAbierta is an absolute world Y, not an offset; with 0.09 the door moves to Y =
-        // 0.09 whatever its starting height.
-        posicionFinal = new Vector3(posicionInicial.x, alturaAbierta, posicionInicial.z);
+        // alturaAbierta is an offset from the starting height, so by default the door rises 0.09.
+        posicionFinal = new Vector3(posicionInicial.x, posicionInicial.y + alturaAbierta, posicionInicial.z);
     }
 
     private void Update()

@@ -19,8 +19,8 @@ public class TriggerPuerta2 : MonoBehaviour
     private void Start()
     {
         posicionInicial = transform.position;
-        // alturaAbierta is an absolute world Y, so the open position is Y = 3 by default.
-        posicionFinal = new Vector3(posicionInicial.x, alturaAbierta, posicionInicial.z);
+        // alturaAbierta is an offset, so the door rises 3 units above its start by default.
+        posicionFinal = new Vector3(posicionInicial.x, posicionInicial.y + alturaAbierta, posicionInicial.z);
     }
 
     private void Update()

@@ -17,14 +17,14 @@ public class LevelTests : SceneTest
         Assert.False(StateManager.Instance.GetState("PuertaBoton"));
         Assert.Equal(1f, Pos("DoorB").y, 0.01f);
 
-        Do("hold a 1.2", "tap e", "hold d 1.2", "tap e", "wait 1");
+        Do("hold a 1.2", "tap e", "hold d 1.2", "tap e", "wait 1.5");
         Assert.True(StateManager.Instance.GetState("PuertaBoton"));
-        Assert.Equal(3f, Pos("DoorB").y, 0.01f);
-        Do("wait 1.9");
+        Assert.Equal(4f, Pos("DoorB").y, 0.01f); // 3 above its start
+        Do("wait 1.4");
         Assert.True(StateManager.Instance.GetState("PuertaBoton"));
         Do("wait 0.2");
         Assert.False(StateManager.Instance.GetState("PuertaBoton"));
-        Do("wait 1.1");
+        Do("wait 1.6");
         Assert.Equal(1f, Pos("DoorB").y, 0.01f);
     }
 
@@ -37,11 +37,11 @@ public class LevelTests : SceneTest
         old.onConditionMet.AddListener(() => met++);
         old.onConditionLost.AddListener(() => lost++);
         StateManager.Instance.SetState("PuzzleButton", true);
-        Do("wait 1");
+        Do("wait 1.5");
         Assert.Equal((1, 0), (met, lost));
-        Assert.Equal(3f, Pos("DoorButtons").y, 0.01f);
+        Assert.Equal(4f, Pos("DoorButtons").y, 0.01f);
         StateManager.Instance.SetState("PuzzleButton", false);
-        Do("wait 1");
+        Do("wait 1.5");
         Assert.Equal((1, 1), (met, lost));
         Assert.Equal(1f, Pos("DoorButtons").y, 0.01f);
 
@@ -52,8 +52,8 @@ public class LevelTests : SceneTest
 
         StartLevel("Play");
         Assert.NotSame(old, Get<StateReactor>("DoorButtons"));
-        Do("wait 1");
-        Assert.Equal(3f, Pos("DoorButtons").y, 0.05f);
+        Do("wait 1.5");
+        Assert.Equal(4f, Pos("DoorButtons").y, 0.05f);
     }
 
     [Fact]

@@ -151,6 +151,17 @@ public class MenuAndPlayerTests : SceneTest
         Assert.Equal(3f, Pos("Player1").z, 0.25);
         Do("tap leftShift", "wait 0.5");
         Assert.Equal(3f, Pos("Player1").z, 0.25);
+
+        // Enabled again with the mask on, DashAbility dashes too; its cooldown stopped with the object doesn't lock it
+        GameObject player = Find("Player1");
+        player.SetActive(false);
+        player.SetActive(true);
+        Do("wait 3", "tap leftShift", "wait 0.5");
+        Assert.Equal(9f, Pos("Player1").z, 0.5);
+        player.SetActive(false);
+        player.SetActive(true);
+        Do("wait 4", "tap leftShift", "wait 0.5");
+        Assert.Equal(15f, Pos("Player1").z, 0.5);
     }
 
     // 8
@@ -165,7 +176,10 @@ public class MenuAndPlayerTests : SceneTest
 
         Unlock();
         Assert.Null(Find("Unlock"));
-        Do("tap tab", "wait 1.2", "tap tab", "wait 0.5", "hold w 1");
+        Do("tap tab"); // the swap waits behind the mask until it has popped in
+        Assert.True(Active("Camera1"));
+        Assert.False(Active("Camera2"));
+        Do("wait 1.2", "tap tab", "wait 0.5", "hold w 1");
         Assert.Equal(2f, Pos("Player2").z, 1);
         Assert.Equal(0f, Pos("Player1").z, 2);
         Assert.True(Active("Camera2"));
@@ -185,6 +199,9 @@ public class MenuAndPlayerTests : SceneTest
         Do("tap c", "wait 0.5");
         Assert.Equal(0.15f, Find("Player2").transform.localScale.y, 3);
         Assert.Equal(0.3f, movement.speedModifier, 3);
+        GameObject player2 = Find("Player2");
+        player2.SetActive(false); // its cooldown stops with it, and must not lock scaling
+        player2.SetActive(true);
 
         Do("hold w 4.7");
         Assert.InRange(Pos("Player2").z, 3f, 5f);

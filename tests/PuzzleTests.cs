@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using TMPro;
 using Unity.Cinemachine;
@@ -38,7 +39,7 @@ public class PuzzleTests : SceneTest
         Assert.Equal(2.5f, Pos("Button1").z, 0.01f);
         Assert.Equal(1f, Pos("DoorButtons").y, 0.1f);
         Do("wait 2");
-        Assert.Equal(3f, Pos("DoorButtons").y, 0.01f);
+        Assert.Equal(4f, Pos("DoorButtons").y, 0.01f);
     }
 
     [Fact]
@@ -64,6 +65,24 @@ public class PuzzleTests : SceneTest
         Assert.InRange(inside, -0.5f, 0.2f);
         Do("hold a 1", "wait 0.5"); // out again: back up
         Assert.True(Pos("DoorDials").y > inside + 0.5f);
+
+        var wrapping = new GameObject("DialC").AddComponent<Perillas>(); // its zone wraps past 0
+        wrapping.anguloVerdeMin = 300f;
+        wrapping.anguloVerdeMax = 30f;
+        Do("wait 0.1");
+        Assert.Equal((0f, 1f), RingColor(wrapping, 330f));
+        Assert.Equal((0f, 1f), RingColor(wrapping, 10f));
+        Assert.Equal((1f, 0f), RingColor(wrapping, 165f));
+    }
+
+    /// <summary>The ring's (red, green) at an angle, blended between the gradient's keys as the line is drawn.</summary>
+    static (float, float) RingColor(Perillas dial, float angle)
+    {
+        GradientColorKey[] keys = dial.GetComponent<LineRenderer>().colorGradient.colorKeys;
+        float t = angle / 360f;
+        GradientColorKey a = keys.Last(k => k.time <= t), b = keys.First(k => k.time >= t);
+        float f = b.time > a.time ? (t - a.time) / (b.time - a.time) : 0f;
+        return ((float)Math.Round(Mathf.Lerp(a.color.r, b.color.r, f), 3), (float)Math.Round(Mathf.Lerp(a.color.g, b.color.g, f), 3));
     }
 
     [Fact]
@@ -101,9 +120,7 @@ public class PuzzleTests : SceneTest
         Assert.Contains("La puerta ha sido abierta", Output());
         Assert.True(GetState("PuzzleDoorFinal"));
         Do("wait 0.5");
-        Assert.Equal(0.5f, Pos("DoorFinal").y, 0.05f);
-        Do("wait 1");
-        Assert.Equal(0.09f, Pos("DoorFinal").y, 0.01f);
+        Assert.Equal(1.09f, Pos("DoorFinal").y, 0.01f); // 0.09 above its start
     }
 
     [Fact]
