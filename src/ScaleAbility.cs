@@ -101,10 +101,10 @@ public class ScaleAbility : MonoBehaviour
         if (_isScaledDown)
         {
             // Definimos el punto de inicio (un poco arriba del jugador para no detectarnos a nosotros mismos)
-            Vector3 rayStart = transform.position + (Vector3.up * 0.1f);
+            Vector3 rayStart = transform.position + (Vector3.up * ceilingCheckOffset);
             
             // Lanzamos el rayo hacia arriba hasta la altura original
-            if (Physics.Raycast(rayStart, Vector3.up, _originalHeight - 0.1f, obstacleLayer))
+            if (Physics.Raycast(rayStart, Vector3.up, _originalHeight - ceilingCheckOffset, obstacleLayer))
             {
                 // Growing is refused when the ray from just above the feet to full height hits
                 // obstacleLayer; this exits before _canScale is cleared, so no cooldown is spent.
@@ -173,7 +173,7 @@ public class ScaleAbility : MonoBehaviour
             Gizmos.color = Color.red; 
             // Draws the same ray used for the growth check, so the blocking area can be seen in
             // the editor.
-            Gizmos.DrawRay(transform.position + Vector3.up * 0.1f, Vector3.up * (_originalHeight - 0.1f));
+            Gizmos.DrawRay(transform.position + Vector3.up * ceilingCheckOffset, Vector3.up * (_originalHeight - ceilingCheckOffset));
         }
     }
 }
