@@ -13,11 +13,11 @@ public class OpenConsole : MonoBehaviour, IInteractable
 {
     [SerializeField] private TMP_InputField _inputField;
     private bool _consoleOpen;
-    private List<InputHandler> _inputHandler;
+    private List<InputHandler> _inputHandlers;
     private bool _puzzleFinished;
     void Start()
     {
-       _inputHandler = FindObjectsByType<InputHandler>(FindObjectsSortMode.InstanceID).ToList();
+       _inputHandlers = FindObjectsByType<InputHandler>(FindObjectsSortMode.InstanceID).ToList();
     }
     
     public void Interact()
@@ -25,8 +25,8 @@ public class OpenConsole : MonoBehaviour, IInteractable
         // Repeated interaction while open is ignored so inputs are not disabled twice.
         if (_consoleOpen) return;
         
-        foreach (var inputH in _inputHandler)
-            inputH.DisableInputs(InputType.PlayerInput);
+        foreach (var inputHandler in _inputHandlers)
+            inputHandler.DisableInputs(InputType.PlayerInput);
         
         _consoleOpen = true;
     }
@@ -40,8 +40,8 @@ public class OpenConsole : MonoBehaviour, IInteractable
         if (Keyboard.current.escapeKey.wasPressedThisFrame)
         {
             _consoleOpen = false;
-            foreach (var inputH in _inputHandler)
-                inputH.EnableInputs(InputType.PlayerInput);
+            foreach (var inputHandler in _inputHandlers)
+                inputHandler.EnableInputs(InputType.PlayerInput);
             // The field is released on close, so typing no longer reaches the terminal.
             _inputField.DeactivateInputField();
             return;
@@ -57,8 +57,8 @@ public class OpenConsole : MonoBehaviour, IInteractable
     {
         _puzzleFinished = true;
         
-        foreach (var inputH in _inputHandler)
-            inputH.EnableInputs(InputType.PlayerInput);
+        foreach (var inputHandler in _inputHandlers)
+            inputHandler.EnableInputs(InputType.PlayerInput);
         
         _inputField.DeactivateInputField();
     }
