@@ -34,15 +34,15 @@ public class BatteryCompartment : MonoBehaviour, IInteractable
     void Awake()
     {
         _controller = FindAnyObjectByType<ConsoleController>();
-        _controller.IsLocked += OpenDoor;
+        _controller.IsLocked += LockDoor;
         _canInteract = true;
     }
 
-    private void OpenDoor(bool open)
+    private void LockDoor(bool locked)
     {
         // A true value rotates the door to closedRot, so a locked console shuts the door.
-        door.DORotate(open ? closedRot.eulerAngles : openRot.eulerAngles, 1f);
-        _isLocked = open;
+        door.DORotate(locked ? closedRot.eulerAngles : openRot.eulerAngles, 1f);
+        _isLocked = locked;
     }
 
     public void Interact()
