@@ -12,7 +12,7 @@ public class ConsoleController : MonoBehaviour
 {
     [SerializeField] private int maxLines = 8;
     
-    private Queue<string> _commandQueue = new ();
+    private Queue<string> _outputLines = new ();
 
     public TMP_InputField inputField;
     public TextMeshProUGUI outputText;
@@ -79,17 +79,17 @@ public class ConsoleController : MonoBehaviour
         var lines = text.Split('\n');
         foreach (var line in lines)
         {
-            _commandQueue.Enqueue(line);
+            _outputLines.Enqueue(line);
         }
         
         // Oldest lines are dropped first; with maxLines = 8, printing a 2-line message onto 7
         // lines leaves lines 2 to 9.
-        while (_commandQueue.Count > maxLines)
+        while (_outputLines.Count > maxLines)
         {
-            _commandQueue.Dequeue();
+            _outputLines.Dequeue();
         }
         
-        outputText.text = string.Join("\n", _commandQueue);
+        outputText.text = string.Join("\n", _outputLines);
         
         // The layout is rebuilt right away so the scroll position set below applies to the new
         // text size in this same frame.
