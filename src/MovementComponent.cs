@@ -22,7 +22,7 @@ public class MovementComponent
     private readonly bool isDashEnabled;
     [SerializeField] private float cooldownTimer = 0.0f;
     [SerializeField] private float dashCooldownDuration = 3f;
-    private float time = 0;
+    private float dashTimer = 0;
 
 
     public MovementComponent(CharacterController controller, Transform playerTransform, bool dashEnabled)
@@ -111,16 +111,16 @@ public class MovementComponent
     public void Dash(float dashForce, float duration)
     {
         if (!_isDashing) return;
-        if (duration > time)
+        if (duration > dashTimer)
         {
-            time += Time.deltaTime;
+            dashTimer += Time.deltaTime;
             // Dash adds forward movement on top of walking; 10 units per second for 0.3 s covers
             // about 3 units.
             Vector3 dashMovement = _playerTransform.forward * (dashForce * Time.deltaTime);
             _controller.Move(dashMovement);
         }else
         {
-            time = 0;
+            dashTimer = 0;
             _isDashing = false;
         }
             
